@@ -9,6 +9,8 @@ public class Class_操作网页元素
         try
         {
             form_webbrowser.webBrowser1.Document.GetElementById(str_元素id).Focus();
+            form_webbrowser.webBrowser1.Document.GetElementById(str_元素id).SetAttribute(str_赋值类型, str_值);
+            result = true;
 
         }
         catch
