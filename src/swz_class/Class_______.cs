@@ -75,7 +75,7 @@ public class Class_操作网页元素
                         {
                             akey = tagNames[1].ToLower();
                         }
-                        HtmlElementCollection elements = form_webbrowser.webBrowser1.Document.GetElementsByTagName(akey);
+                        HtmlElementCollection elements = doc.GetElementsByTagName(akey);
                         for (int i = 0; i < elements.Count; i++)
                         {
                             string ss = elements[i].GetAttribute(str_元素类型).Trim();
@@ -168,7 +168,7 @@ public class Class_操作网页元素
             foreach (HtmlElement item in collections)
             {
                 string ss = item.OuterHtml;
-                if (ss.IndexOf(outhtml) < 20 && ss.IndexOf(outhtml2) > 0)
+                if (ss.IndexOf(outhtml) >= 0 && ss.IndexOf(outhtml) < 20 && ss.IndexOf(outhtml2) > 0)
                 {
                     resultElement = item;
                     return resultElement;
