@@ -1,4 +1,9 @@
-using System;using System.Collections ;using System.Collections .Generic ;using System.Text ;using System.IO ;using System.Net ;using System.Windows .Forms ;using System.Threading ;
+using System;
+using System.Text;
+using System.IO;
+using System.Net;
+using System.Windows.Forms;
+using System.Threading;
 using System.Runtime.InteropServices;
 
 public class ipchang_HttpHtml
@@ -38,14 +43,14 @@ public class ipchang_HttpHtml
         string xiaotezheng = "";
         try
         {
-            ipchang_HttpHtml.CodeBase_type = CodeBase;
+            CodeBase_type = CodeBase;
             isPost = b_ispost;
             postData = data;
             url = u_url;
             Thread thread = new Thread(POSTHtml);
-            thread.SetApartmentState(System.Threading.ApartmentState.STA);
+            thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            while (thread.ThreadState != System.Threading.ThreadState.Stopped)
+            while (thread.ThreadState != ThreadState.Stopped)
             {
                 Application.DoEvents();
                 Thread.Sleep(10);
@@ -77,7 +82,7 @@ public class ipchang_HttpHtml
             HttpWebResponse resp = null;
             try
             {
-                Byte[] bytes = System.Text.Encoding.Default.GetBytes(postData);
+                Byte[] bytes = Encoding.Default.GetBytes(postData);
                 req = (HttpWebRequest)WebRequest.Create(url);
                 req.CookieContainer = yitongcookie;
                 req.ContentType = "application/x-www-form-urlencoded";
@@ -99,7 +104,7 @@ public class ipchang_HttpHtml
                 req.Method = isPost ? "POST" : "GET";
                 req.ContentLength = bytes.Length;
                 req.Timeout = 40000;
-                string bb = Convert.ToBase64String(System.Text.Encoding.Default.GetBytes(Authorization));
+                string bb = Convert.ToBase64String(Encoding.Default.GetBytes(Authorization));
 
                 if (bool带密码 == true)
                 {
@@ -132,7 +137,6 @@ public class ipchang_HttpHtml
             {
                 xiaotezheng = e.Message;
             }
-            finally { }
             html = xiaotezheng;
         }
     }
@@ -165,7 +169,7 @@ public class ipchang_HttpHtml
             req.Method = "GET";
 
 
-            string bb = Convert.ToBase64String(System.Text.Encoding.Default.GetBytes(Authorization));
+            string bb = Convert.ToBase64String(Encoding.Default.GetBytes(Authorization));
             if (boolcookie == false)
             {
                 req.Headers.Add("Authorization", "Basic " + bb);
@@ -191,7 +195,6 @@ public class ipchang_HttpHtml
         {
             html = e.Message;
         }
-        finally { }
     }
 
 
@@ -246,9 +249,9 @@ public class ipchang_HttpHtml
                 members = members + "Referer:" + refer + "\r\n";
             }
             members += "User-Agent: Mozilla/5.0 (compatible; MSIE 9.0; Windows NT 6.1; WOW64; Trident/5.0)\r\n";
-            members = members + "Authorization:Basic " + Convert.ToBase64String(System.Text.Encoding.Default.GetBytes(Authorization)) + "\r\n";
+            members = members + "Authorization:Basic " + Convert.ToBase64String(Encoding.Default.GetBytes(Authorization)) + "\r\n";
 
-            System.Text.ASCIIEncoding encoding = new System.Text.ASCIIEncoding();
+            ASCIIEncoding encoding = new ASCIIEncoding();
             byte[] postsj = encoding.GetBytes(strData + " \r\n");  
             wb.Navigate(strUrl, Arg, postsj, members);
 
