@@ -28,7 +28,7 @@ public class ipchang_HttpHtml
     [DllImport("wininet.dll", CharSet = CharSet.Auto, SetLastError = true)]
     public static extern bool InternetSetCookie(
         string lpszUrlName,  // Cookie 的目标 URL
-        string lbszCookieName,  // Cookie 名称
+        string lpszCookieName,  // Cookie 名称
         string lpszCookieData);  // Cookie 值
 
 
@@ -104,17 +104,17 @@ public class ipchang_HttpHtml
                 req.Method = isPost ? "POST" : "GET";
                 req.ContentLength = bytes.Length;
                 req.Timeout = 40000;
-                string bb = Convert.ToBase64String(Encoding.Default.GetBytes(Authorization));
+                string credentials = Convert.ToBase64String(Encoding.Default.GetBytes(Authorization));
 
                 if (bool带密码 == true)
                 {
                     if (boolcookie == false)
                     {
-                        req.Headers.Add("Authorization", "Basic " + bb);
+                        req.Headers.Add("Authorization", "Basic " + credentials);
                     }
                     else
                     {
-                        req.CookieContainer.Add(new Uri(Refer), new Cookie("Cookie", "Authorization=Basic " + bb));
+                        req.CookieContainer.Add(new Uri(Refer), new Cookie("Cookie", "Authorization=Basic " + credentials));
                     }
                 }
 
@@ -169,14 +169,14 @@ public class ipchang_HttpHtml
             req.Method = "GET";
 
 
-            string bb = Convert.ToBase64String(Encoding.Default.GetBytes(Authorization));
+            string credentials = Convert.ToBase64String(Encoding.Default.GetBytes(Authorization));
             if (boolcookie == false)
             {
-                req.Headers.Add("Authorization", "Basic " + bb);
+                req.Headers.Add("Authorization", "Basic " + credentials);
             }
             else
             {
-                req.CookieContainer.Add(new Uri(Refer), new Cookie("Cookie", "Authorization=Basic " + bb));
+                req.CookieContainer.Add(new Uri(Refer), new Cookie("Cookie", "Authorization=Basic " + credentials));
             }
 
 
@@ -241,19 +241,18 @@ public class ipchang_HttpHtml
         {
             WebBrowser wb = new WebBrowser();
             wb.ScriptErrorsSuppressed = true;
-            string Arg = null;
-            string members = "";
+            string headers = "";
 
             if (refer != "")
             {
-                members = members + "Referer:" + refer + "\r\n";
+                headers = headers + "Referer:" + refer + "\r\n";
             }
-            members += "User-Agent: Mozilla/5.0 (compatible; MSIE 9.0; Windows NT 6.1; WOW64; Trident/5.0)\r\n";
-            members = members + "Authorization:Basic " + Convert.ToBase64String(Encoding.Default.GetBytes(Authorization)) + "\r\n";
+            headers += "User-Agent: Mozilla/5.0 (compatible; MSIE 9.0; Windows NT 6.1; WOW64; Trident/5.0)\r\n";
+            headers = headers + "Authorization:Basic " + Convert.ToBase64String(Encoding.Default.GetBytes(Authorization)) + "\r\n";
 
             ASCIIEncoding encoding = new ASCIIEncoding();
             byte[] postsj = encoding.GetBytes(strData + " \r\n");  
-            wb.Navigate(strUrl, Arg, postsj, members);
+            wb.Navigate(strUrl, null, postsj, headers);
 
             Yanshi yanshi = new Yanshi();
             yanshi.yanshi(500.0);
