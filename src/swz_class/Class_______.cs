@@ -69,13 +69,12 @@ public class Class_操作网页元素
                 {
                     if (str_元素类型 == "href" || str_元素类型 == "src")
                     {
-                        string[] tagNames = new string[] { "A", "IMG" };
-                        string akey = tagNames[0].ToLower();
+                        string tagName = "a";
                         if (str_元素类型 == "src")
                         {
-                            akey = tagNames[1].ToLower();
+                            tagName = "img";
                         }
-                        HtmlElementCollection elements = doc.GetElementsByTagName(akey);
+                        HtmlElementCollection elements = doc.GetElementsByTagName(tagName);
                         for (int i = 0; i < elements.Count; i++)
                         {
                             string ss = elements[i].GetAttribute(str_元素类型).Trim();
@@ -97,8 +96,8 @@ public class Class_操作网页元素
                         || str_元素类型 == "title")
                     {
 
-                        string element = item.GetAttribute(str_元素类型).Trim();
-                        if (element == str_元素识别码)
+                        string text = item.GetAttribute(str_元素类型).Trim();
+                        if (text == str_元素识别码)
                         {
 
                             yanshi.yanshi(1000);
@@ -144,8 +143,8 @@ public class Class_操作网页元素
             }
             else if (str_元素类型 == "type")
             {
-                var element2 = doc.GetElementsByTagName("input");
-                foreach (HtmlElement item in element2)
+                var inputs = doc.GetElementsByTagName("input");
+                foreach (HtmlElement item in inputs)
                 {
                     if (item.GetAttribute("type") == str_元素识别码)
                     {
@@ -163,15 +162,13 @@ public class Class_操作网页元素
     {
         try
         {
-            HtmlElement resultElement = null;
             HtmlElementCollection collections = doc.All;
             foreach (HtmlElement item in collections)
             {
                 string ss = item.OuterHtml;
                 if (ss.IndexOf(outhtml) >= 0 && ss.IndexOf(outhtml) < 20 && ss.IndexOf(outhtml2) > 0)
                 {
-                    resultElement = item;
-                    return resultElement;
+                    return item;
                 }
             }
         }
